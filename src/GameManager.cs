@@ -132,6 +132,9 @@ public class GameManager : MonoBehaviour {
             if (item.Index == index)
             {
                 item.options = option;
+                // The last vote launches the game.
+                if (_players.TrueForAll(p => p.options != null))
+                    LaunchGame();
                 return;
             }         
         }
