@@ -27,6 +27,9 @@ public class MoveTapette : MonoBehaviour
     {
         // Input is read once per frame here and reused by FixedUpdate and the trigger callback.
         state = GamePad.GetState(index);
+        if(state.Buttons.A == ButtonState.Released) {
+            isButtonPressed = false;
+        }
     }
 
     void FixedUpdate()
@@ -35,8 +38,8 @@ public class MoveTapette : MonoBehaviour
     }
 
     /// <summary>
-    /// isButtonPressed makes one A press swat at most one fly; it is re-armed when A is seen
-    /// released while over a fly.
+    /// isButtonPressed makes one A press swat at most one fly; Update re-arms it whenever A is
+    /// released.
     /// </summary>
     void OnTriggerStay(Collider other){
         if(other.gameObject.tag == "Mouche") {
@@ -48,8 +51,6 @@ public class MoveTapette : MonoBehaviour
                 trace_o.renderer.material.color = renderer.material.color;
                 Destroy(other.gameObject);
                 isButtonPressed = true;
-            } else if(state.Buttons.A == ButtonState.Released) {
-                isButtonPressed = false;
             }
         }
     }

@@ -100,8 +100,7 @@ public class TopDownManager : MonoBehaviour
                 TopDownController ctrl = _player.GetComponent<TopDownController>();
                 if (ctrl.index == index){
                     // Score comes from the count before the decrement: with four players the first
-                    // out gets 0, the second 100 and the third 200; the survivor gets nothing
-                    // here.
+                    // out gets 0, the second 100 and the third 200; the survivor gets 300 below.
                     manager.SetPlayerScore(ctrl.index, ((manager.getPlayers().Count - playerAlive) * 100));
                     _player.SetActive(false);
                     playerAlive--;
@@ -110,12 +109,13 @@ public class TopDownManager : MonoBehaviour
             }
         }
 
-        // When one player is left, that player's active slot triggers NextGame.
+        // When one player is left, that player scores next in the order and triggers NextGame.
         if(playerAlive == 1) {
             foreach (var _player in _players)
             {
                 if (_player.activeInHierarchy)
                 {
+                    manager.SetPlayerScore(_player.GetComponent<TopDownController>().index, (manager.getPlayers().Count - 1) * 100);
                     manager.NextGame();
                 }
             }
