@@ -322,7 +322,7 @@ namespace UnityEngine
         {
             foreach (MonoBehaviour b in Behaviours())
             {
-                if (b && b.enabled && !b.started && b.gameObject.activeInHierarchy)
+                if (Live(b) && !b.started)
                 {
                     b.started = true;
                     Send(b, "Start");
@@ -361,9 +361,14 @@ namespace UnityEngine
                 SendLive(b, message);
         }
 
+        private static bool Live(MonoBehaviour b)
+        {
+            return b && b.enabled && b.gameObject.activeInHierarchy;
+        }
+
         private static void SendLive(MonoBehaviour b, string message, params object[] args)
         {
-            if (b && b.enabled && b.started && b.gameObject.activeInHierarchy)
+            if (Live(b) && b.started)
                 Send(b, message, args);
         }
 

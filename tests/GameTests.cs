@@ -47,9 +47,10 @@ public class GameTests
         return Join(count).Concat(new[] { "One Start", "wait 0.1" }).Concat(Pads(count, "Right")).Concat(Pads(count, "A")).Concat(Pads(count, "")).ToArray();
     }
 
-    static string[] Presses(int count)
+    // count presses of one pad's buttons, each held 0.1 s and let go for 0.5 s.
+    static string[] Presses(string press, int count)
     {
-        return Enumerable.Repeat(new[] { "One A", "wait 0.1", "One", "wait 0.5" }, count).SelectMany(l => l).ToArray();
+        return Enumerable.Repeat(new[] { press, "wait 0.1", press.Split(' ')[0], "wait 0.5" }, count).SelectMany(l => l).ToArray();
     }
 
     static Dictionary<string, int> Scores()
@@ -113,9 +114,9 @@ public class GameTests
     public void VoteKeepsTheRoundCountInRangeAndTheLastVoteLaunches()
     {
         List<string> lines = Join(3).Concat(new[] { "One Start", "wait 0.1" }).ToList();
-        lines.AddRange(Enumerable.Repeat(new[] { "One Right", "wait 0.1", "One", "wait 0.1" }, 3).SelectMany(l => l));
+        lines.AddRange(Presses("One Right", 3));
         lines.Add("show");
-        lines.AddRange(Enumerable.Repeat(new[] { "One Left", "wait 0.1", "One", "wait 0.1" }, 3).SelectMany(l => l));
+        lines.AddRange(Presses("One Left", 3));
         lines.AddRange(new[] { "show", "One A", "Two X", "wait 0.1", "show", "Three Y", "wait 0.1" });
         List<string> shows = Shows(Run(lines));
         Assert.Contains("Vote1 at 0 0 0 text 2\n", shows[0]);
@@ -130,7 +131,7 @@ public class GameTests
     public void TwoRoundsPlayBothMinigamesThenTheScores()
     {
         // Each pass ends a top-down round after its door, or waits out a paint round.
-        string[] pass = new[] { "wait 2.5" }.Concat(Presses(3)).Append("wait 30").ToArray();
+        string[] pass = new[] { "wait 2.5" }.Concat(Presses("One A", 3)).Append("wait 30").ToArray();
         List<int> levels = Levels(Run(Vote(2).Concat(pass).Concat(pass)));
         List<int> played = levels.SkipWhile(level => level != 3).Skip(1).ToList();
         Assert.Equal(3, played.Count);
@@ -151,9 +152,9 @@ public class GameTests
     public void TopDownHitsTheFirstFighterInRangeAndScoresByDeathOrder()
     {
         List<string> lines = Vote(3).Concat(new[] { "load 6", "wait 2.1", "Two 0 -1", "wait 4", "Two" }).ToList();
-        lines.AddRange(Presses(3));
+        lines.AddRange(Presses("One A", 3));
         lines.AddRange(new[] { "Two 0 1", "wait 4", "Two" });
-        lines.AddRange(Presses(3));
+        lines.AddRange(Presses("One A", 3));
         Run(lines);
         Assert.Equal(5, Application.loadedLevel);
         Assert.Equal(new Dictionary<string, int> { { "One", 200 }, { "Two", 100 }, { "Three", 0 } }, Scores());
