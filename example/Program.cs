@@ -155,7 +155,7 @@ public static class Program
                 canvas.gameObject.AddComponent<Collider>();
                 for (int i = 0; i < 4; i++)
                 {
-                    PaintController painter = Add<PaintController>("Painter" + (i + 1), i % 2 == 0 ? -2 : 2, i < 2 ? -2 : 2);
+                    PaintController painter = Add<PaintController>("Painter" + (i + 1), i % 2 == 0 ? -2 : 2, i < 2 ? -2 : 2, -1);
                     painter.index = (PlayerIndex)i;
                     painter.target = colours[i];
                     painter.gameObject.AddComponent<AudioSource>();

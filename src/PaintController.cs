@@ -38,7 +38,7 @@ public class PaintController : MonoBehaviour
             return;
         }
 
-        Vector3 position = new Vector3(state.ThumbSticks.Left.X, state.ThumbSticks.Left.Y, this.gameObject.transform.position.z);
+        Vector3 position = new Vector3(state.ThumbSticks.Left.X, state.ThumbSticks.Left.Y, 0);
         transform.Translate(position * speed * Time.deltaTime);
 
         if(!GetComponent<AudioSource>().isPlaying) {

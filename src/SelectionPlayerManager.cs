@@ -33,6 +33,10 @@ public class SelectionPlayerManager : MonoBehaviour
         if(state.Buttons.B == ButtonState.Released) {
             isButtonBRelease = true;
         }
+        // While the first pad is joined, its B only unjoins it; going back waits for a fresh press.
+        if(manager.getPlayers().Exists(player => player.Index == PlayerIndex.One)) {
+            isButtonBRelease = false;
+        }
 
         // The start prompt is shown only while starting is possible and is toggled only when that
         // changes.

@@ -99,7 +99,7 @@ public class GameTests
     {
         string output = Run("load 2", "One A", "wait 0.1", "One Start", "wait 0.1", "One", "show",
             "Two A", "wait 0.1", "Two", "wait 0.1", "show", "Two B", "wait 0.1", "show",
-            "Two A", "wait 0.1", "One Start", "wait 0.1");
+            "One B", "wait 0.1", "show", "One A", "Two A", "wait 0.1", "One Start", "wait 0.1");
         List<string> shows = Shows(output);
         Assert.StartsWith("2", shows[0]);
         Assert.DoesNotContain("Press Start", shows[0]);
@@ -107,6 +107,9 @@ public class GameTests
         Assert.Contains("player Two", shows[1]);
         Assert.DoesNotContain("Press Start", shows[2]);
         Assert.DoesNotContain("player Two", shows[2]);
+        // Pad One's B unjoins it and stays on the screen.
+        Assert.StartsWith("2", shows[3]);
+        Assert.DoesNotContain("player One", shows[3]);
         Assert.Equal(3, Application.loadedLevel);
     }
 
@@ -142,10 +145,12 @@ public class GameTests
     [Fact]
     public void PaintWaitsForTheDoorThenScoresEachPixelByBrushSize()
     {
-        Run(Vote(2).Concat(new[] { "load 4", "One 1 0", "wait 1.5", "One", "wait 32" }));
+        string output = Run(Vote(2).Concat(new[] { "load 4", "One 1 0", "wait 1.5", "One", "wait 1", "show", "wait 31" }));
         Assert.Equal(5, Application.loadedLevel);
         // An Easy brush paints a 40 x 40 square, 10 points a pixel.
         Assert.Equal(new Dictionary<string, int> { { "One", 16000 }, { "Two", 16000 } }, Scores());
+        // The painters keep their depth in front of the canvas.
+        Assert.Contains("Painter2 at 2 -2 -1 sound playing", output);
     }
 
     [Fact]
