@@ -48,22 +48,22 @@ public class PaintController : MonoBehaviour
         RaycastHit colliderInfo;        
         // The ray goes along the object's forward plus world z.
         if(Physics.Raycast(transform.position, transform.forward + new Vector3(0, 0 ,1), out colliderInfo)) {
-            Texture2D originalMaterial = (Texture2D)colliderInfo.collider.renderer.material.mainTexture;            
+            Texture2D originalTexture = (Texture2D)colliderInfo.collider.renderer.material.mainTexture;            
             Vector2 coord = colliderInfo.textureCoord;
      
             if (paint == null)
             {                
-                paint = new Texture2D(originalMaterial.width, originalMaterial.height);
-                for (int i=0;i<originalMaterial.width;++i)
-                    for (int j=0;j<originalMaterial.height;++j)
-                        paint.SetPixel(i,j,originalMaterial.GetPixel(i,j));
+                paint = new Texture2D(originalTexture.width, originalTexture.height);
+                for (int i=0;i<originalTexture.width;++i)
+                    for (int j=0;j<originalTexture.height;++j)
+                        paint.SetPixel(i,j,originalTexture.GetPixel(i,j));
                 colliderInfo.collider.renderer.material.mainTexture = paint;
             }
      
             // Texture coordinates run 0..1 and are scaled to pixels; u = 0.5 on a 256-wide texture
             // gives x = 128.
-            coord.x *= originalMaterial.width;
-            coord.y *= originalMaterial.height;
+            coord.x *= originalTexture.width;
+            coord.y *= originalTexture.height;
      
             // The brush runs from -range to range-1, so range 10 paints a 20x20 square.
             for (int i=-range;i<range;i++) {
