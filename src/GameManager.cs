@@ -85,8 +85,7 @@ public class GameManager : MonoBehaviour {
     private void ChooseGame()
     {
         // The upper bound is exclusive, so the index stays within the list.
-        int randomGame = Random.Range(0, _gameList.Count);
-        int value = _gameList[randomGame];
+        int value = _gameList[Random.Range(0, _gameList.Count)];
         _gameList.Remove(value);
         Application.LoadLevel(value);
     }
